@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ChangeRotation : MonoBehaviour
+{
+	public Vector3 rotation;
+	
+	private void Start() {
+		transform.eulerAngles = rotation;
+	}
+}
