@@ -81,7 +81,7 @@ public class GuiItemSlotElement : MonoBehaviour {
 				return;
 			}
 			// payments is ready
-			Payments.PaymentType paymentType = itemType.shopType.GetPaymentType();
+			PaymentType paymentType = itemType.shopType.GetPaymentType();
 			if(paymentType != null) {
 				// not loaded prices
 				string priceText = paymentType.price;

@@ -18,7 +18,7 @@ public class GuiQuests : GuiWindow
 	{
 		instance = this;
 		quests = new ArrayList();
-		PlayerQuests.QuestsUpdateEvent += OnQuestUpdate;
+		PlayerQuests.QuestsUpdateEvent += () => OnQuestUpdate();
 		PlayerQuests.QuestCompleteEvent += OnQuestUpdate;
 	}
 

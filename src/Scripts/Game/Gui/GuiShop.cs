@@ -59,7 +59,7 @@ public class GuiShop : GuiWindow
 	
 	void OnGUI()
 	{
-		Wnd(new WindowFunction(OnWnd), false);
+		Wnd(new GUI.WindowFunction(OnWnd), false);
 	}
 	
 	void OnWnd(int windowID)

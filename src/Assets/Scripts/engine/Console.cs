@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public delegate void CallbackVoid();
+public delegate void CallbackBool(bool answer);
+public delegate void CallbackSelection(GuiDialogSelection selection);
+
+public static class Console
+{
+	public static void Log(string message)
+	{
+		Debug.Log(message);
+	}
+
+	// "ChangeScene main,SpawnPointStart" runs GameConsole's private ConsoleChangeScene(["main", "SpawnPointStart"])
+	public static void Exec(string commandLine)
+	{
+		string[] parts = commandLine.Trim().Split(new char[] { ' ' }, 2);
+		string[] args = (parts.Length > 1 ? parts[1] : string.Empty).Split(',');
+		for (int i = 0; i < args.Length; i++) args[i] = args[i].Trim();
+
+		if (GameConsole.instance == null) {
+			Log("Console - no GameConsole for " + parts[0]);
+			return;
+		}
+		GameConsole.instance.SendMessage("Console" + parts[0], args);
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class Entity : MonoBehaviour
+{
+	[System.NonSerialized]
+	public EntityType type;
+	[System.NonSerialized]
+	public EntityState state;
+	[System.NonSerialized]
+	public EntityControl control;
+	[System.NonSerialized]
+	public bool allowDestroy = true;
+
+	void Awake()
+	{
+		state = GetComponent<EntityState>();
+		control = GetComponent<EntityControl>();
+	}
+
+	// Back to the items, out of the world and the saved entities
+	public void Pack()
+	{
+		PlayerItems.AddItem(name, 1);
+		Entities.DestroyEntity(gameObject, true);
+	}
+}
+
+public class EntityControl : MonoBehaviour
+{
+	public bool movable = true;
+	public bool boarded;
+	public bool road;
+	public bool packable = true;
+	public float selectorScale = 1;
+	public float selectorShift;
+	public float height = 1;
+	public float minClickDistance = 1.5f;
+	// The angles about y that Rotate steps through
+	public float[] rotations;
+
+	// The next angle after the current one
+	void Rotate()
+	{
+		if (rotations.Length == 0) return;
+		float y = transform.eulerAngles.y;
+		int next = 0;
+		for (int i = 0; i < rotations.Length; i++) if (Mathf.Round(rotations[i]) == Mathf.Round(y)) next = (i + 1) % rotations.Length;
+		transform.eulerAngles = new Vector3(0, rotations[next], 0);
+		if (Entities.OnEtitiesUpdateEvent != null) Entities.OnEtitiesUpdateEvent();
+	}
+}
