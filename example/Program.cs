@@ -6,7 +6,6 @@ static class Program
 {
 	static void Main()
 	{
-		System.Reflection.Assembly.Load("Game");
 		Host.Start("Game");
 		string line;
 		while (!Host.quit && (line = System.Console.ReadLine()) != null) Host.Command(line);

@@ -44,6 +44,10 @@ public class PlayerItems
 		PlayerItem item = GetItem(name, false);
 		if (item == null) {
 			item = GetItem(name);
+			if (item.type == null) {
+				Console.Log("No item " + name);
+				return;
+			}
 			instance.playerItems.Add(item);
 		}
 		item.count += count;

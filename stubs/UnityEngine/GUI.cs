@@ -60,7 +60,16 @@ namespace UnityEngine
 		internal static string typed;
 		internal static List<GUIControl> controls = new List<GUIControl>();
 
-		internal static void BeginBehaviour() { enabled = true; depth = 0; scale = new Vector3(1, 1, 1); offset = Vector2.zero; GUILayout.groups.Clear(); }
+		// Control ids count within each behaviour, so that one script's controls keep theirs from frame to frame.
+		static Dictionary<MonoBehaviour, int> behaviours = new Dictionary<MonoBehaviour, int>();
+		internal static void BeginBehaviour(MonoBehaviour b)
+		{
+			int n;
+			if (!behaviours.TryGetValue(b, out n)) behaviours[b] = n = behaviours.Count + 1;
+			nextId = n * 10000;
+			enabled = true; depth = 0; scale = new Vector3(1, 1, 1); offset = Vector2.zero;
+			GUILayout.groups.Clear();
+		}
 
 		// One pass to draw, then the mouse events the host queued.
 		internal static void Frame()
@@ -73,19 +82,30 @@ namespace UnityEngine
 		static void RunPass(Pass p)
 		{
 			pass = p;
-			nextId = 0;
 			window = 0;
 			if (p == Pass.Repaint) controls.Clear();
 			Engine.OnGUI();
 		}
 
-		static int HitTest()
+		static int HitTest() { GUIControl top = Top(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)); return top != null && top.enabled ? top.id : -1; }
+
+		internal static GUIControl Top(Vector2 m)
 		{
-			Vector2 m = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 			GUIControl top = null;
 			foreach (GUIControl c in controls)
 				if (c.interactive && c.rect.Contains(m) && (top == null || c.layer >= top.layer)) top = c;
-			return top != null && top.enabled ? top.id : -1;
+			return top;
+		}
+
+		// A point of the control that no control above covers: its centre if it can be.
+		internal static Vector2 Spot(GUIControl c)
+		{
+			for (int i = 0; i < 25; i++)
+			{
+				Vector2 p = new Vector2(c.rect.x + c.rect.width * ((i + 2) % 5 * 0.2f + 0.1f), c.rect.y + c.rect.height * ((i / 5 + 2) % 5 * 0.2f + 0.1f));
+				if (Top(p) == c) return p;
+			}
+			return new Vector2(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2);
 		}
 
 		internal static bool Control(Rect r, string kind, string text, Texture image, GUIStyle style, bool interactive)
@@ -122,6 +142,7 @@ namespace UnityEngine
 			Stack<GUILayout.Group> groups = GUILayout.groups;
 			GUILayout.groups = new Stack<GUILayout.Group>();
 			window++;
+			Control(r, "window", title, null, style, true);
 			GUILayout.Begin(new Rect(r.x, r.y, r.width, r.height), 20);
 			func(id);
 			window--;

@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		public static TextWriter Output = System.Console.Out;
 		public static int groundLayer = 8;
+		public static string scripts = "Game";
 		public static bool quit;
 		internal static bool reload;
 		public static int exceptions;
@@ -88,7 +89,8 @@ namespace UnityEngine
 			GUIControl c = int.TryParse(arg, out n) && n >= 0 && n < lastLook.Count ? lastLook[n]
 				: GUI.controls.FirstOrDefault(x => x.interactive && x.text.Contains(arg)) ?? GUI.controls.FirstOrDefault(x => x.text.Contains(arg));
 			if (c == null) { Output.WriteLine("No control " + arg); return; }
-			Press(new Vector3(c.rect.x + c.rect.width / 2, Screen.height - (c.rect.y + c.rect.height / 2), 0));
+			Vector2 spot = GUI.Spot(c);
+			Press(new Vector3(spot.x, Screen.height - spot.y, 0));
 			Release();
 		}
 
@@ -115,7 +117,7 @@ namespace UnityEngine
 			lastLook = GUI.controls.ToList();
 			Output.WriteLine("screen:");
 			for (int i = 0; i < lastLook.Count; i++) Output.WriteLine("  " + i + ": " + lastLook[i]);
-			Output.WriteLine("world:");
+			Output.WriteLine("world: camera " + (View != null ? View.name + " " + View.transform.position : "none"));
 			foreach (GameObject o in Engine.objects)
 			{
 				Renderer r = o.GetComponent<Renderer>();

@@ -290,7 +290,7 @@ namespace UnityEngine
 				{
 					MonoBehaviour b = c as MonoBehaviour;
 					if (b == null || !b.enabled || !b.started || !Live(b)) continue;
-					GUI.BeginBehaviour();
+					GUI.BeginBehaviour(b);
 					Call(b, "OnGUI");
 				}
 		}

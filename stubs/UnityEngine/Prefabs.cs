@@ -89,9 +89,8 @@ namespace UnityEngine
 		{
 			Type t;
 			if (types.TryGetValue(name, out t)) return t;
-			// The game's assembly and the plugins it references, as the player loads them
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (AssemblyName r in a.GetReferencedAssemblies()) if (r.Name == "Plugins") Assembly.Load(r);
+			// The game's scripts and the plugins they reference, as the player loads them
+			foreach (AssemblyName r in Assembly.Load(Host.scripts).GetReferencedAssemblies()) Assembly.Load(r);
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				t = a.GetType(name) ?? a.GetType("UnityEngine." + name);

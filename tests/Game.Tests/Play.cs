@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,8 +19,29 @@ public static class Play
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
 	}
 
+	// A new process: the game's and plugins' static fields back to their first values
+	static System.Collections.Generic.Dictionary<FieldInfo, object> first;
+	static void FreshStatics()
+	{
+		if (first == null)
+		{
+			first = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+			foreach (System.Type type in new[] { typeof(Game), typeof(JSONObject) }.SelectMany(t => t.Assembly.GetTypes()))
+				if (!type.ContainsGenericParameters)
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+						if (!field.IsLiteral && !field.IsInitOnly) first[field] = field.GetValue(null);
+		}
+		foreach (var field in first)
+		{
+			field.Key.SetValue(null, field.Value);
+			if (field.Value is System.Collections.IList && !(field.Value is System.Array)) ((System.Collections.IList)field.Value).Clear();
+			if (field.Value is System.Collections.IDictionary) ((System.Collections.IDictionary)field.Value).Clear();
+		}
+	}
+
 	public static string Start()
 	{
+		FreshStatics();
 		StringWriter output = new StringWriter();
 		Host.Output = output;
 		Host.exceptions = 0;

@@ -11,12 +11,12 @@ public static class Console
 		Debug.Log(message);
 	}
 
-	// "ChangeScene main,SpawnPointStart" runs GameConsole's private ConsoleChangeScene(["main", "SpawnPointStart"])
+	// "ChangeScene main,SpawnPointStart" (or "main SpawnPointStart") runs GameConsole's ConsoleChangeScene(["main", "SpawnPointStart"])
 	public static void Exec(string commandLine)
 	{
 		string[] parts = commandLine.Trim().Split(new char[] { ' ' }, 2);
-		string[] args = (parts.Length > 1 ? parts[1] : string.Empty).Split(',');
-		for (int i = 0; i < args.Length; i++) args[i] = args[i].Trim();
+		string[] args = (parts.Length > 1 ? parts[1] : string.Empty).Split(new char[] { ',', ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+		if (args.Length == 0) args = new string[] { string.Empty };
 
 		if (GameConsole.instance == null) {
 			Log("Console - no GameConsole for " + parts[0]);
