@@ -46,6 +46,7 @@ public class Entities : MonoBehaviour
 		Entity entity = go.GetComponent<Entity>();
 		if (entity != null) {
 			entity.type = GetEntityType(asset);
+			if (entity.state) entity.state.Load(json);
 			loadedEntities.Add(go);
 			if (Scenes.loadedScene != null) go.transform.parent = Scenes.loadedScene.transform;
 		}

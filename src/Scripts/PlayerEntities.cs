@@ -41,6 +41,7 @@ public static class PlayerEntities
 		json.AddField("positionY", entity.transform.position.y);
 		json.AddField("positionZ", entity.transform.position.z);
 		json.AddField("rotationY", entity.transform.eulerAngles.y);
+		if (entity.state) entity.state.Save(json);
 		return json;
 	}
 
