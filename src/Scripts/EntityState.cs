@@ -93,10 +93,14 @@ public class EntityState : MonoBehaviour
 		else Run();
 	}
 
-	// A state with nothing to do (none, empty...) stays as it is
+	// A state with nothing to do (none, empty...) stays as it is, or opens the entity's recipes
 	void Run()
 	{
-		if (currentState.requiredItems.Length == 0 && currentState.timer == 0 && currentState.dropItems.Length == 0 && currentState.action == string.Empty) return;
+		if (currentState.requiredItems.Length == 0 && currentState.timer == 0 && currentState.dropItems.Length == 0 && currentState.action == string.Empty) {
+			Entity entity = GetComponent<Entity>();
+			if (entity.type.recipes.Length > 0) GuiCraft.Display(entity);
+			return;
+		}
 		if (currentState.timer > 0) StartTimer();
 		else Finish();
 	}

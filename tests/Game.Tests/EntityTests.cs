@@ -6,9 +6,7 @@ public class EntityTests
 {
 	public EntityTests()
 	{
-		Play.NewDevice();
-		Play.Start();
-		Play.Type("wait 1", "click Boy", "exec ChangeScene main", "wait 2");
+		Play.NewGameAtHome();
 	}
 
 	static EntityState State(string name)
@@ -101,9 +99,7 @@ public class EntityStateTests
 {
 	public EntityStateTests()
 	{
-		Play.NewDevice();
-		Play.Start();
-		Play.Type("wait 1", "click Boy", "exec ChangeScene main", "wait 2");
+		Play.NewGameAtHome();
 	}
 
 	[Fact]

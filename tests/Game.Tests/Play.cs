@@ -49,6 +49,14 @@ public static class Play
 		return output.ToString();
 	}
 
+	// A new game, the hero chosen, at home with the first quest read
+	public static void NewGameAtHome()
+	{
+		NewDevice();
+		Start();
+		Type("wait 1", "click Boy", "exec ChangeScene main", "wait 2", "click OK", "wait 1");
+	}
+
 	public static string Type(params string[] commands)
 	{
 		StringWriter output = new StringWriter();

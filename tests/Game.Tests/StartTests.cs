@@ -57,8 +57,8 @@ public class StartTests
 	[Fact]
 	public void TopPanelTogglesSoundAndGoesToTheIsland()
 	{
-		NewGame();
-		Play.Type("exec ChangeScene main", "wait 2", "click Top Panel", "wait 1", "click sound_on");
+		Play.NewGameAtHome();
+		Play.Type("click Top Panel", "wait 1", "click sound_on");
 		Assert.False(Sound.soundEnabled);
 		Assert.Contains("\"SOUND\":\"off\"", System.IO.File.ReadAllText(Play.prefs));
 		Play.Type("click island", "wait 1", "click agree", "wait 2");

@@ -180,7 +180,7 @@ public class GuiShop : GuiWindow
 		GuiActions.ConfirmButtonHandler += OnConfirmButton;
 		GuiActions.CancelButtonHandler += OnCancelButton;
 		
-		GuiActions.Display();
+		GuiActions.Display(true, true);
 	}
 	
 	public void OnConfirmButton()

@@ -1,7 +1,10 @@
 using UnityEngine;
+using System.Collections.Generic;
 
+// Crystal packs bought through the store's billing
 public class Payments : MonoBehaviour
 {
+	public string publicKey;
 	public PaymentType[] types;
 
 	public static bool inited = false;
@@ -15,7 +18,33 @@ public class Payments : MonoBehaviour
 		instance = this;
 	}
 
-	public static void Init() { }
+	public static void Init()
+	{
+		GoogleIABManager.billingSupportedEvent -= OnBillingSupported;
+		GoogleIABManager.billingSupportedEvent += OnBillingSupported;
+		GoogleIABManager.queryInventorySucceededEvent -= OnInventory;
+		GoogleIABManager.queryInventorySucceededEvent += OnInventory;
+		GoogleIABManager.purchaseSucceededEvent -= OnPurchase;
+		GoogleIABManager.purchaseSucceededEvent += OnPurchase;
+		GoogleIABManager.purchaseFailedEvent -= OnPurchaseFailed;
+		GoogleIABManager.purchaseFailedEvent += OnPurchaseFailed;
+		GoogleIAB.init(instance.publicKey);
+	}
+
+	static void OnBillingSupported()
+	{
+		GoogleIAB.queryInventory(System.Array.ConvertAll(instance.types, type => type.productId));
+	}
+
+	// The store's prices
+	static void OnInventory(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+	{
+		foreach (GoogleSkuInfo sku in skus) {
+			PaymentType type = GetPaymentType(sku.productId);
+			if (type != null) type.price = sku.price;
+		}
+		inited = true;
+	}
 
 	public static PaymentType GetPaymentType(string productId)
 	{
@@ -23,5 +52,22 @@ public class Payments : MonoBehaviour
 		return null;
 	}
 
-	public static void Purchase(string productId) { throw new System.NotImplementedException("issue 5"); }
+	public static void Purchase(string productId)
+	{
+		wait = true;
+		GoogleIAB.purchaseProduct(productId);
+	}
+
+	static void OnPurchase(GooglePurchase purchase)
+	{
+		wait = false;
+		PlayerItems.AddItem("crystal", GetPaymentType(purchase.productId).count);
+		if (PaymentCompleteEvent != null) PaymentCompleteEvent();
+	}
+
+	static void OnPurchaseFailed(string error)
+	{
+		wait = false;
+		Console.Log("Payments - " + error);
+	}
 }
