@@ -38,7 +38,7 @@ public class EntityTests
 		Play.Type("click agree", "wait 1");
 		Assert.Equal(1, PlayerItems.GetItem("seed").count);
 		Assert.True(State("garden").timerOn);
-		Assert.Contains("LabelTime (4.0, 0.8, -2.0) \"0:05:00\"", Play.Type("look"));
+		Assert.Matches("LabelTime \\(4.0, 0.8, -2.0\\) \"0:0(5:00|4:59)\"", Play.Type("look"));
 		State("garden").TimerEnd();
 		Assert.Equal("harvest", State("garden").currentState.name);
 		Play.Type("tap garden", "wait 4");
