@@ -30,14 +30,18 @@ public class AstarPath : MonoBehaviour
 		int w = (int)(bounds.size.x / nodeSize), d = (int)(bounds.size.z / nodeSize);
 		origin = bounds.center - new Vector3(bounds.size.x / 2, 0, bounds.size.z / 2);
 		blocked = new bool[w, d];
-		for (int x = 0; x < w; x++)
-			for (int z = 0; z < d; z++)
-			{
-				Vector3 p = Node(x, z);
-				Ray down = new Ray(new Vector3(p.x, 50, p.z), new Vector3(0, -1, 0));
-				RaycastHit hit;
-				blocked[x, z] = Physics.Raycast(down, out hit, 100, obstacleMask);
-			}
+		foreach (BoxCollider box in FindObjectsOfType<BoxCollider>())
+		{
+			if ((obstacleMask & (1 << box.gameObject.layer)) == 0 || !box.gameObject.activeInHierarchy) continue;
+			Vector3 s = box.transform.localScale, c = box.transform.position + box.center;
+			Vector3 half = new Vector3(box.size.x * s.x, 0, box.size.z * s.z) * 0.5f;
+			for (int x = Cell(c.x - half.x, origin.x, w); x <= Cell(c.x + half.x, origin.x, w); x++)
+				for (int z = Cell(c.z - half.z, origin.z, d); z <= Cell(c.z + half.z, origin.z, d); z++)
+				{
+					Vector3 p = Node(x, z);
+					if (Math.Abs(p.x - c.x) <= half.x && Math.Abs(p.z - c.z) <= half.z) blocked[x, z] = true;
+				}
+		}
 	}
 
 	internal Vector3 Node(int x, int z) { return origin + new Vector3((x + 0.5f) * nodeSize, 0, (z + 0.5f) * nodeSize); }

@@ -22,6 +22,13 @@ namespace UnityEngine
 		// Clones a prefab asset from Resources.Load, or a live GameObject.
 		public static Object Instantiate(Object original) { return Prefabs.Instantiate((GameObject)original); }
 
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject o in Engine.objects) foreach (Component c in o.components) if (c is T && !c.destroyed) found.Add((T)c);
+			return found.ToArray();
+		}
+
 		public static implicit operator bool(Object o) { return o != null; }
 		public static bool operator ==(Object a, Object b)
 		{

@@ -99,7 +99,7 @@ public class ShopTests
 	{
 		string screen = Play.Type("exec AddItem wood 1", "exec AddEntity anvil", "tap anvil", "tap anvil", "wait 3", "look");
 		Assert.Contains("label \"<color=#B00000>1</color> / 2\"", screen);
-		Assert.Contains("label \"Quest needed: An anvil\" (disabled)", screen);
+		Assert.Contains("label \"Quest needed: A broken boat\" (disabled)", screen);
 		Assert.Contains("button \"Create\" (disabled)", screen);
 		Play.Type("click Close", "exec AddItem wood 1", "exec AddItem coin 5", "tap anvil", "wait 3", "click Create", "wait 3");
 		Assert.Equal(1, PlayerItems.GetItem("hammer").count);

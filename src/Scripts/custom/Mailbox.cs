@@ -1,13 +1,38 @@
 using UnityEngine;
 using System.Collections;
 
+// On the mailbox entity: "empty" until mail quests come, then "mail"
 public class Mailbox : MonoBehaviour
 {
 	public static Mailbox instance;
 	public static EntityState entityState;
 	public static bool isNew;
 
-	public void OnClick() { throw new System.NotImplementedException("issue 6"); }
-	public static IEnumerator SendMail(GuiQuest quest) { throw new System.NotImplementedException("issue 6"); }
-	public static void CheckMails(bool notify) { throw new System.NotImplementedException("issue 6"); }
+	void Awake()
+	{
+		instance = this;
+		entityState = GetComponent<EntityState>();
+	}
+
+	public void OnClick()
+	{
+		if (entityState.currentState.name == "mail") GuiMailbox.instance.Display();
+	}
+
+	public static IEnumerator SendMail(GuiQuest quest)
+	{
+		PlayerQuests.CompleteQuest(quest.playerQuest);
+		Sound.PlaySound("success");
+		yield return new WaitForSeconds(0.5f);
+
+		foreach (PlayerQuest mail in PlayerQuests.playerQuests) if (mail.questType.isMail && !mail.completed) yield break;
+		if (instance != null) entityState.ChangeState("empty");
+	}
+
+	// There is mail: silent keeps the new-mail mark off
+	public static void CheckMails(bool silent)
+	{
+		if (!silent) isNew = true;
+		if (instance != null && entityState.currentState.name == "empty") entityState.ChangeState("mail");
+	}
 }
