@@ -279,9 +279,16 @@ namespace UnityEngine
 			Each("Update");
 			Resume(co => co.wait == null || (co.wait is WaitForSeconds && Time.time >= co.resumeTime));
 			Each("LateUpdate");
+			DestroyDue();
 			GUI.Frame();
 			Resume(co => co.wait is WaitForEndOfFrame);
 			Input.EndFrame();
+			DestroyDue();
+		}
+
+		// After the update loop and before rendering, as in Unity
+		static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
 			{
 				if (d.Value > Time.time) continue;

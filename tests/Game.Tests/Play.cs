@@ -57,6 +57,13 @@ public static class Play
 		Type("wait 1", "click Boy", "exec ChangeScene main", "wait 2", "click OK", "wait 1");
 	}
 
+	// Taps the entity until it is used: the first tap selects it
+	public static string Use(string name)
+	{
+		if (Control.currentTarget == null || Control.currentTarget.name != name) Type("tap " + name);
+		return Type("tap " + name, "wait 3");
+	}
+
 	public static string Type(params string[] commands)
 	{
 		StringWriter output = new StringWriter();
