@@ -29,7 +29,7 @@ namespace Prime31
 		public static event Action<P31Error> shareDialogFailedEvent;
 		public static event Action<Dictionary<string, object>> shareDialogSucceededEvent;
 		internal static void SessionOpened() { if (sessionOpenedEvent != null) sessionOpenedEvent(); }
-		internal static void LoginFailed(string message) { if (loginFailedEvent != null) loginFailedEvent(new P31Error { message = message }); }
+		internal static void ReauthorizationFailed(string message) { if (reauthorizationFailedEvent != null) reauthorizationFailedEvent(new P31Error { message = message }); }
 		internal static void Reauthorized() { if (reauthorizationSucceededEvent != null) reauthorizationSucceededEvent(); }
 	}
 
@@ -48,12 +48,17 @@ namespace Prime31
 		}
 		public static void reauthorizeWithPublishPermissions(string[] asked, FacebookSessionDefaultAudience audience)
 		{
-			if (!open) { PluginCallback.Later(() => FacebookManager.LoginFailed("session closed")); return; }
+			if (!open) { PluginCallback.Later(() => FacebookManager.ReauthorizationFailed("The session is closed")); return; }
 			permissions.AddRange(asked);
 			PluginCallback.Later(FacebookManager.Reauthorized);
 		}
 		public static List<object> getSessionPermissions() { return permissions; }
 		public static void logout() { open = false; permissions.Clear(); }
+		// The dialog is printed; it needs an open session
+		public static void showDialog(string dialogType, Dictionary<string, string> options)
+		{
+			Debug.Log(open ? "Facebook stand-in: " + dialogType + " dialog " + string.Join(", ", options.Values) : "Facebook stand-in: no session for " + dialogType);
+		}
 	}
 
 	public class Facebook
@@ -66,6 +71,16 @@ namespace Prime31
 			{
 				if (!FacebookAndroid.open || path != "me") { completion("no session", null); return; }
 				completion(null, new Dictionary<string, object> { { "email", Environment.GetEnvironmentVariable("FACEBOOK_EMAIL") ?? "player@localhost" } });
+			});
+		}
+		// Posted to nobody: kept only with the publish permission of an open session
+		public void postImage(byte[] image, string message, Action<string, object> completion)
+		{
+			PluginCallback.Later(() =>
+			{
+				if (!FacebookAndroid.open || !FacebookAndroid.getSessionPermissions().Contains("publish_actions")) { completion("no publish permission", null); return; }
+				Debug.Log("Facebook stand-in: posted a " + image.Length + " byte image: " + message);
+				completion(null, "posted");
 			});
 		}
 	}

@@ -117,6 +117,7 @@ namespace UnityEngine
 			lastLook = GUI.controls.ToList();
 			Output.WriteLine("screen:");
 			for (int i = 0; i < lastLook.Count; i++) Output.WriteLine("  " + i + ": " + lastLook[i]);
+			foreach (GUIText t in Object.FindObjectsOfType<GUIText>()) if (t.enabled && t.gameObject.activeInHierarchy) Output.WriteLine("  text \"" + t.text + "\"");
 			Output.WriteLine("world: camera " + (View != null ? View.name + " " + View.transform.position : "none"));
 			foreach (GameObject o in Engine.objects)
 			{
