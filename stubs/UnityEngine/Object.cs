@@ -52,11 +52,12 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
-		public void SendMessage(string method) { go.SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, null, options); }
 		public void SendMessage(string method, object value) { go.SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
 		public void BroadcastMessage(string method) { go.BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string method, object value) { go.BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string method, SendMessageOptions options) { go.BroadcastMessage(method, null, options); }
 		public Renderer renderer { get { return go.renderer; } }
 		public Camera camera { get { return go.GetComponent<Camera>(); } }
 		public Animation animation { get { return go.GetComponent<Animation>(); } }
@@ -96,7 +97,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool live)
 		{
