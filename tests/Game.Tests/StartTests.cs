@@ -55,6 +55,15 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AutosaveSavesEveryMinuteButNotOverAWindow()
+	{
+		NewGame();
+		Assert.Contains("Profile - saved", Play.Type("wait 61"));
+		Play.Type("exec AddItem experience 12", "wait 3");
+		Assert.DoesNotContain("Profile - saved", Play.Type("wait 61"));
+	}
+
+	[Fact]
 	public void TopPanelTogglesSoundAndGoesToTheIsland()
 	{
 		Play.NewGameAtHome();
@@ -92,6 +101,9 @@ public class StartTests
 		Assert.True(Vector3.Distance(Camera.main.transform.position - camera, end) < 0.5f);
 		Play.Type("scroll 1", "wait 1");
 		Assert.Equal(5, IsoCameraZoom.instance.zoom);
+		camera = Camera.main.transform.position;
+		Play.Type("drag Ground 3 -3", "wait 1");
+		Assert.True(Vector3.Distance(Camera.main.transform.position, camera) > 0.2f);
 	}
 
 	[Fact]
