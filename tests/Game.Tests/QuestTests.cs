@@ -128,7 +128,7 @@ public class QuestTests
 		Play.Start();
 		Play.Type("wait 1", "click Boy", "wait 1", "exec AddItem wood 2", "tap boat", "tap boat", "wait 4", "click agree", "wait 1", "tap boat", "wait 10");
 		Assert.Contains("world: camera BoatCamera", Play.Type("look"));
-		Assert.True(GameCamera.current.transform.position.z > GameObject.Find("boat").transform.position.z - 15);
+		Assert.InRange(GameCamera.current.transform.eulerAngles.x, 20, 25);
 		Assert.NotNull(GameObject.Find("storm"));
 		Assert.NotNull(GameObject.Find("lightning"));
 		Assert.Null(GameObject.Find("clouds"));
