@@ -28,9 +28,14 @@ public class QuestTests
 	[Fact]
 	public void ACompletableQuestOpensByItselfAndGivesItsRewards()
 	{
-		Play.NewGameAtHome();
+		Play.NewDevice();
+		Play.Start();
+		string screen = Play.Type("wait 1", "click Boy", "exec ChangeScene main", "wait 2", "look");
+		Assert.Contains("label \"An anvil [quest_new]\"", screen);
+		Play.Type("click OK", "wait 1");
 		Assert.Contains("button \"[quest]\"", Play.Type("look"));
-		string screen = Play.Type("exec AddItem hammer 1", "exec ChangeScene main", "wait 3", "look");
+		screen = Play.Type("exec AddItem hammer 1", "exec ChangeScene main", "wait 3", "look");
+		Assert.Contains("label \"An anvil [quest_done]\"", screen);
 		Assert.Contains("label \"Well done!\"", screen);
 		Assert.Contains("label \"[anvil]\"", screen);
 		Assert.Contains("label \"50 [coin]\"", screen);
