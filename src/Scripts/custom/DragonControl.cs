@@ -7,7 +7,7 @@ public class DragonControl : MonoBehaviour
     public void OnClick()
     {
         Entity entity = GetComponent<Entity>();
-        EntityState entityState = GetComponent<EntityState>(); Debug.Log("DRAGON CLICK " + upgrade + entityState.currentState.name);
+        EntityState entityState = GetComponent<EntityState>();
 
         if (!upgrade) {
 
