@@ -34,7 +34,7 @@ namespace UnityEngine
 
 	public static class GUIUtility { public static int hotControl { get; internal set; } }
 
-	public class GUIControl
+	internal class GUIControl
 	{
 		public int id;
 		public string kind, text;
@@ -47,7 +47,7 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public delegate void WindowFunction(int id);
-		public enum Pass { Repaint, MouseDown, MouseUp }
+		internal enum Pass { Repaint, MouseDown, MouseUp }
 
 		public static bool enabled { get; set; }
 		public static GUISkin skin { get; set; }
