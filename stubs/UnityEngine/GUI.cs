@@ -103,7 +103,8 @@ namespace UnityEngine
 			for (int i = 0; i < 25; i++)
 			{
 				Vector2 p = new Vector2(c.rect.x + c.rect.width * ((i + 2) % 5 * 0.2f + 0.1f), c.rect.y + c.rect.height * ((i / 5 + 2) % 5 * 0.2f + 0.1f));
-				if (Top(p) == c) return p;
+				GUIControl top = Top(p);
+				if (top != null && top.id == c.id) return p;
 			}
 			return new Vector2(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2);
 		}
