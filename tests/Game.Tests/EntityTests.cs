@@ -15,7 +15,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void TapSelectsAnEntityAndAnotherTapMovesTheSelection()
+	public void TapSelectsAnEntityAndTappingElsewhereMovesOrHidesIt()
 	{
 		string screen = Play.Type("tap garden", "look");
 		Assert.Contains("LabelName (4.0, 1.0, -2.0) \"Garden\"", screen);
@@ -27,6 +27,7 @@ public class EntityTests
 		Assert.Contains("\"Tap to chop\"", screen);
 		Assert.DoesNotContain("button \"[move]\"", screen);
 		Assert.DoesNotContain("Garden", screen);
+		Assert.DoesNotContain("Mark", Play.Type("tap rocks", "look"));
 	}
 
 	[Fact]
