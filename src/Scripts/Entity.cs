@@ -41,7 +41,6 @@ public class EntityControl : MonoBehaviour
 	// The next angle after the current one
 	void Rotate()
 	{
-		if (rotations.Length == 0) return;
 		float y = transform.eulerAngles.y;
 		int next = 0;
 		for (int i = 0; i < rotations.Length; i++) if (Mathf.Round(rotations[i]) == Mathf.Round(y)) next = (i + 1) % rotations.Length;

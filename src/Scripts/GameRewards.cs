@@ -60,7 +60,9 @@ public class GameRewards : MonoBehaviour
 		if (Scenes.loadedSceneType.name != "main") return;
 		
 		// Dont add if entity not none
-		if (PlayerEntities.GetEntityByName("gift") != null) return;
+		Entity gift = PlayerEntities.GetEntityByName("gift");
+		if (gift != null && gift.state.currentState.name != "none") return;
+		if (gift != null) Entities.DestroyEntity(gift.gameObject, false);
 		
 		// Try to find transform
 		GameObject spawnPoint = GameObject.Find(instance.spawnPointName);

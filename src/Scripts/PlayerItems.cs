@@ -58,23 +58,22 @@ public class PlayerItems
 	public static void RemoveItem(string name, int count)
 	{
 		PlayerItem item = GetItem(name, false);
-		if (item == null) return;
 		item.count -= count;
 		if (item.count <= 0) instance.playerItems.Remove(item);
 		Updated();
 	}
 
 	// Takes the prices that apply at the player's level; a tool's price is the wear in percent
-	public static void Pay(ItemPrice[] prices, int times = 1)
+	public static void Pay(ItemPrice[] prices)
 	{
 		foreach (ItemPrice price in prices) {
 			if (!price.Applies()) continue;
 			PlayerItem item = price.GetPlayerItem();
 			if (item.type.maxUsage == 0) {
-				RemoveItem(price.typeName, price.count * times);
+				RemoveItem(price.typeName, price.count);
 				continue;
 			}
-			item.usage += price.count * times;
+			item.usage += price.count;
 			while (item.usage >= item.type.maxUsage && item.count > 0) {
 				item.usage -= item.type.maxUsage;
 				RemoveItem(price.typeName, 1);
@@ -87,7 +86,7 @@ public class PlayerItems
 	public static void BuyItem(MonoBehaviour sender, string name, int count = 1)
 	{
 		ItemType type = Items.GetItemType(name);
-		if (type.price.Length > 0) Pay(new ItemPrice[] { type.price[0] }, count);
+		if (type.price.Length > 0) Pay(new ItemPrice[] { type.price[0] });
 		// a placed entity is in the world already
 		if (type.entityType == null) AddItem(name, count);
 
@@ -117,7 +116,6 @@ public class PlayerItems
 		JSONObject items = Profile.Get("items");
 		foreach (JSONObject json in items.list) {
 			PlayerItem item = GetItem(json.GetField("name").str);
-			if (item.type == null) continue;
 			item.count = (int)json.GetField("count").n;
 			item.usage = (int)json.GetField("usage").n;
 			instance.playerItems.Add(item);

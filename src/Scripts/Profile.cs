@@ -12,6 +12,7 @@ public static class Profile
 		string text = PlayerPrefs.GetString("PROFILE_" + profileName);
 		data = text == string.Empty ? new JSONObject() : new JSONObject(text);
 		PlayerEntities.Unserialize();
+		PlayerQuests.Load();
 		return text != string.Empty;
 	}
 

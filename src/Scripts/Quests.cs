@@ -84,18 +84,41 @@ public static class PlayerQuests
 		CheckNewQuests();
 	}
 
-	public static void Unserialize()
+	// The saved quests, there before the first scene loads (Profile.Load)
+	public static void Load()
 	{
+		PlayerItems.ItemsUpdatedEvent -= OnItemsUpdated;
 		playerQuests = new List<PlayerQuest>();
 		foreach (JSONObject json in Profile.Get("quests").list) {
 			PlayerQuest quest = new PlayerQuest();
 			quest.questType = Array.Find(Quests.instance.types, type => type.name == json.GetField("name").str);
-			if (quest.questType == null) continue;
 			quest.completed = json.GetField("completed").b;
 			quest.isNew = json.GetField("isNew").b;
 			playerQuests.Add(quest);
 		}
+	}
+
+	// Once the player and the first scene are there: the quests that they open; then the quests follow the items
+	public static void Unserialize()
+	{
 		CheckNewQuests();
+		completable = Completable();
+		PlayerItems.ItemsUpdatedEvent += OnItemsUpdated;
+	}
+
+	static int completable;
+
+	static int Completable()
+	{
+		return playerQuests.FindAll(quest => !quest.completed && quest.CanBeCompleted()).Count;
+	}
+
+	// The quests are updated when the items make a quest completable, or no longer
+	static void OnItemsUpdated()
+	{
+		if (Completable() == completable) return;
+		completable = Completable();
+		if (QuestsUpdateEvent != null) QuestsUpdateEvent();
 	}
 
 	public static JSONObject Serialize()

@@ -37,7 +37,7 @@ public class Scenes : MonoBehaviour
 		return null;
 	}
 
-	// Keeps the entities of the scene left, then puts up the level, its fixed objects and the player's entities
+	// Keeps the entities of the scene left, then puts up the level and the player's entities
 	public static IEnumerator LoadScene(string name)
 	{
 		loadNow = true;
@@ -52,9 +52,6 @@ public class Scenes : MonoBehaviour
 		loadedScene = GameObject.Find(name);
 		loadedSceneName = name;
 		loadedSceneType = GetSceneType(name);
-
-		UnityEngine.Object content = Resources.Load("scenes/" + name);
-		if (content != null) ((GameObject)Instantiate(content)).transform.parent = loadedScene.transform;
 
 		PlayerEntities.Load(name);
 		yield return new WaitForEndOfFrame();

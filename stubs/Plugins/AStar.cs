@@ -60,7 +60,6 @@ public class Seeker : MonoBehaviour
 	static Pathfinding.Path Find(AstarPath graph, Vector3 start, Vector3 end)
 	{
 		Pathfinding.Path path = new Pathfinding.Path();
-		if (graph == null || graph.blocked == null) { path.vectorPath.Add(start); path.vectorPath.Add(end); return path; }
 		bool[,] b = graph.blocked;
 		int w = b.GetLength(0), d = b.GetLength(1);
 		int sx = graph.Cell(start.x, graph.origin.x, w), sz = graph.Cell(start.z, graph.origin.z, d);

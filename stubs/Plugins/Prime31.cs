@@ -1,7 +1,7 @@
-// Stand-ins of the Prime31 plugins for Android: Facebook (a plain local session), Chartboost (an ad that
-// caches and shows), Flurry (records the events it is given and prints them) and Google Cloud Messaging
-// with Push.io (registration succeeds with a local id). No network is reached; answers come a frame later,
-// as the plugins' callbacks do.
+// Stand-ins of the Prime31 plugins for Android: Facebook (a plain local session, kept across a restart),
+// Chartboost (an ad that caches and shows), Flurry (prints the events it is given) and Google Cloud
+// Messaging with Push.io (registration succeeds with a local id). No network is reached; answers come a
+// frame later, as the plugins' callbacks do.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,27 +33,28 @@ namespace Prime31
 		internal static void Reauthorized() { if (reauthorizationSucceededEvent != null) reauthorizationSucceededEvent(); }
 	}
 
-	// The session is local: login opens it with the asked permissions, logout closes it.
+	// The session is local: login opens it with the asked permissions, logout closes it. As the SDK keeps its
+	// token on the device, the session and its permissions are kept (in PlayerPrefs) across a restart.
 	public static class FacebookAndroid
 	{
-		internal static bool open;
-		static List<object> permissions = new List<object>();
+		const string sessionKey = "FACEBOOK_STAND_IN_SESSION";
+		internal static bool open { get { return PlayerPrefs.HasKey(sessionKey); } }
+		static void Keep(string[] asked) { PlayerPrefs.SetString(sessionKey, PlayerPrefs.GetString(sessionKey) + "," + string.Join(",", asked)); }
 		public static void init(bool printKeyHash) { Debug.Log("Facebook stand-in: init"); }
 		public static bool isSessionValid() { return open; }
 		public static void loginWithReadPermissions(string[] asked)
 		{
-			open = true;
-			permissions.AddRange(asked);
+			Keep(asked);
 			PluginCallback.Later(FacebookManager.SessionOpened);
 		}
 		public static void reauthorizeWithPublishPermissions(string[] asked, FacebookSessionDefaultAudience audience)
 		{
 			if (!open) { PluginCallback.Later(() => FacebookManager.ReauthorizationFailed("The session is closed")); return; }
-			permissions.AddRange(asked);
+			Keep(asked);
 			PluginCallback.Later(FacebookManager.Reauthorized);
 		}
-		public static List<object> getSessionPermissions() { return permissions; }
-		public static void logout() { open = false; permissions.Clear(); }
+		public static List<object> getSessionPermissions() { return new List<object>(PlayerPrefs.GetString(sessionKey).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)); }
+		public static void logout() { PlayerPrefs.DeleteKey(sessionKey); }
 		// The dialog is printed; it needs an open session
 		public static void showDialog(string dialogType, Dictionary<string, string> options)
 		{
@@ -127,10 +128,9 @@ public static class FlurryAndroidManager
 	internal static void NotAvailable(string space) { if (adNotAvailableForSpaceEvent != null) adNotAvailableForSpaceEvent(space); }
 }
 
-// Records the events it is given and prints them; it serves no ads.
+// Prints the events it is given; it serves no ads.
 public static class FlurryAndroid
 {
-	public static List<string> events = new List<string>();
 	public static void onStartSession(string apiKey, bool a, bool b, bool c) { Debug.Log("Flurry stand-in: session started"); }
 	public static void fetchAdsForSpace(string space, FlurryAdPlacement placement) { }
 	public static void checkIfAdIsAvailable(string space, FlurryAdPlacement placement, long timeout) { PluginCallback.Later(() => FlurryAndroidManager.NotAvailable(space)); }
@@ -139,9 +139,7 @@ public static class FlurryAndroid
 	{
 		List<string> p = new List<string>();
 		foreach (KeyValuePair<string, string> kv in parameters) p.Add(kv.Key + "=" + kv.Value);
-		string line = name + " " + string.Join(" ", p);
-		events.Add(line);
-		Debug.Log("Flurry event: " + line);
+		Debug.Log("Flurry event: " + name + " " + string.Join(" ", p));
 	}
 }
 

@@ -11,6 +11,8 @@
 // ("" for the root, "Gui/Dialog" below it). A Texture2D, Material or AnimationClip field names a blank
 // placeholder asset. Public serialized fields not given are filled as Unity's serializer does:
 // strings "", arrays empty, GUIStyle, GUIContent and [Serializable] classes new.
+// A level's fixed objects (spawn points, scenery) are the prefab Resources/scenes/<level>.json, which
+// Application.LoadLevelAdditive puts into the blank placeholder level, as the level holds them in Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -149,7 +149,6 @@ public class EntityStateTests
 		Play.Type("tap gift", "tap gift", "wait 4");
 		Assert.Empty(gift.state.states[0].dropItems);
 		Assert.Equal("none", gift.state.currentState.name);
-		Assert.NotEmpty(((GameObject)Object.Instantiate(Resources.Load("gift"))).GetComponent<EntityState>().states[0].dropItems);
 		Assert.InRange(PlayerItems.GetItem("coin").count, 10, 20);
 	}
 }

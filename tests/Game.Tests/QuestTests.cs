@@ -34,7 +34,7 @@ public class QuestTests
 		Assert.Contains("label \"An anvil [quest_new]\"", screen);
 		Play.Type("click OK", "wait 1");
 		Assert.Contains("button \"[quest]\"", Play.Type("look"));
-		screen = Play.Type("exec AddItem hammer 1", "exec ChangeScene main", "wait 3", "look");
+		screen = Play.Type("exec AddItem hammer 1", "wait 3", "look");
 		Assert.Contains("label \"An anvil [quest_done]\"", screen);
 		Assert.Contains("label \"Well done!\"", screen);
 		Assert.Contains("label \"[anvil]\"", screen);
@@ -59,7 +59,8 @@ public class QuestTests
 		Assert.Contains("label \"<color=#B00000>0</color> / 3\"", screen);
 		Assert.Contains("label \"1 (recipe) [saw]\"", screen);
 		Assert.Contains("button \"Send [agree]\" (disabled)", screen);
-		Play.Type("click Close", "exec AddItem wood 3", "click mail", "wait 1", "click Send", "wait 2");
+		Assert.Contains("button \"[mail]\"", Play.Type("click Close", "exec AddItem wood 3", "exec ChangeScene main", "wait 3", "look"));
+		Play.Type("click mail", "wait 1", "click Send", "wait 2");
 		Assert.True(PlayerQuests.IsQuestCompleted("ISLAND_1_BOAT"));
 		Assert.Equal(1, PlayerItems.GetItem("saw").count);
 		Assert.Equal("empty", Mailbox.entityState.currentState.name);
@@ -88,6 +89,7 @@ public class QuestTests
 		Assert.Contains("button \"<size=18>Dungeon</size>\n Quest needed [map_dungeon]\" (disabled)", screen);
 		Assert.Contains("button \"<size=18>Far island</size>\n Coming soon [map_island_2]\" (disabled)", screen);
 		Play.Type("click Close", "exec AddItem experience 12", "wait 3", "click Modal");
+		Vector3 stood = PlayerEntities.GetEntityByName("dragon").transform.position;
 		Play.Use("dragon");
 		Play.Type("click Green island", "wait 5");
 		Assert.Equal("island_1", Scenes.loadedSceneName);
@@ -95,6 +97,7 @@ public class QuestTests
 		Assert.Equal("rest", ((JSONObject)PlayerEntities.GetFullEntitiesList().list.Find(e => e.GetField("asset").str == "dragon")).GetField("state").str);
 		Play.Type("click home", "wait 1", "click agree", "wait 3");
 		Assert.Equal("main", Scenes.loadedSceneName);
+		Assert.Equal(stood, PlayerEntities.GetEntityByName("dragon").transform.position);
 	}
 
 	[Fact]
@@ -153,5 +156,10 @@ public class QuestTests
 		Assert.Null(GameObject.Find("cat"));
 		Assert.Equal("disable", PlayerEntities.GetEntityByName("crate").state.currentState.name);
 		Assert.DoesNotContain("Mark", Play.Type("tap crate", "look"));
+		Play.Type("exec Save");
+		Play.Start();
+		Play.Type("wait 3");
+		Assert.Null(GameObject.Find("cat"));
+		Assert.Equal("disable", PlayerEntities.GetEntityByName("crate").state.currentState.name);
 	}
 }

@@ -9,8 +9,7 @@ public class ServiceTests
 	{
 		Play.NewDevice();
 		Play.Start();
-		Play.Type("wait 1", "click Boy", "exec AddItem experience 30", "wait 3", "click Modal", "exec ChangeScene main", "wait 3");
-		return Play.Type("look");
+		return Play.Type("wait 1", "click Boy", "exec AddItem experience 30", "wait 3", "click Modal", "exec ChangeScene main", "wait 3", "look");
 	}
 
 	[Fact]
@@ -26,6 +25,13 @@ public class ServiceTests
 		ItemPrice prize = GameRewards.instance.currentPrize;
 		Assert.Equal(coins + 10 + (prize.typeName == "coin" ? prize.count : 0), PlayerItems.GetItem("coin").count);
 		Assert.False(GuiRewards.instance.display);
+		Assert.DoesNotContain("[pack]", Play.Type("tap gift", "look"));
+		Play.Type("tap gift", "wait 4");
+		Assert.Equal("none", PlayerEntities.GetEntityByName("gift").state.currentState.name);
+		Player.instance.lastRewardsTime = Clocks.time - 49 * 3600;
+		Play.Type("exec ChangeScene main", "wait 3");
+		Assert.Equal("open", PlayerEntities.GetEntityByName("gift").state.currentState.name);
+		Assert.Single(System.Array.FindAll(PlayerEntities.GetPlayerEntities(), e => e.name == "gift"));
 	}
 
 	[Fact]
@@ -72,13 +78,14 @@ public class ServiceTests
 		HomeAtLevelThree();
 		Play.Type("click prize", "click Take", "wait 2", "click OK", "wait 1", "click facebook", "wait 1", "click Log in", "wait 1");
 		Assert.Contains("label \"player@localhost\"", Play.Type("look"));
-		string output = Play.Type("click Invite", "wait 1", "click Share", "wait 2");
+		Play.Type("exec Save");
+		Assert.Contains("Facebook - autologined", Play.Start() + Play.Type("wait 3"));
+		string output = Play.Type("click facebook", "wait 1", "click Invite", "wait 1", "click Share", "wait 2");
 		Assert.Contains("Facebook stand-in: apprequests dialog Come and build an island with me!", output);
 		Assert.Contains("Facebook - screenshot posted", output);
 		output = Play.Type("click facebook", "wait 1", "click Our page", "click Log out", "wait 1");
 		Assert.Contains("OpenURL fb://page/000000000000000", output);
 		Assert.False(FB.logined);
-		Prime31.FacebookAndroid.logout();
 		FB.LoginPublish();
 		Assert.Contains("label \"The session is closed\"", Play.Type("wait 1", "look"));
 	}
@@ -96,13 +103,14 @@ public class ServiceTests
 	[Fact]
 	public void AdsAnalyticsAndPushRunAtStart()
 	{
-		string screen = HomeAtLevelThree();
-		Assert.Contains("button \"[chartboost]\"", Play.Type("click prize", "click Take", "wait 2", "click OK", "wait 1", "look"));
+		string output = HomeAtLevelThree();
+		string screen = Play.Type("click prize", "click Take", "wait 2", "click OK", "wait 1", "look");
+		Assert.Contains("button \"[chartboost]\"", screen);
 		Assert.Contains("showing the interstitial ad", Play.Type("click chartboost", "wait 1"));
 		Assert.DoesNotContain("[chartboost]", Play.Type("look"));
-		Assert.Contains("levelUp playerLevel=2 coins=0 diamonds=1", FlurryAndroid.events);
-		Assert.Contains("sceneLoad sceneName=main playerLevel=3", FlurryAndroid.events);
-		Assert.Contains(FlurryAndroid.events, e => e.StartsWith("itemAdd itemName=coin count=10 "));
+		Assert.Contains("Flurry event: levelUp playerLevel=2 coins=0 diamonds=1", output);
+		Assert.Contains("Flurry event: sceneLoad sceneName=main playerLevel=3", output);
+		Assert.Contains("Flurry event: itemAdd itemName=coin count=10 ", screen);
 		Assert.Contains("NOTIFICATIONS_ID", System.IO.File.ReadAllText(Play.prefs));
 	}
 

@@ -22,13 +22,15 @@ public class ShopTests
 		Assert.DoesNotContain("label \"Garden\"", screen);
 		Play.Type("click 1 [coin]");
 		Assert.Equal(5, PlayerItems.GetItem("seed").count);
-		Assert.Equal(5, PlayerItems.GetItem("coin").count);
+		Assert.Equal(9, PlayerItems.GetItem("coin").count);
 	}
 
 	[Fact]
 	public void ABoughtEntityIsPaidOnConfirmAndFreeOnCancel()
 	{
-		Play.Type("exec AddItem coin 100", "click shop", "wait 1", "click 30 [coin]");
+		Play.Type("exec AddItem coin 100", "click shop", "wait 1", "click 30 [coin]", "click cancel", "click shop", "wait 1");
+		Assert.Matches("label \"\\[anvil\\]\"\n  \\d+: button \"30 \\[coin\\]\"", Play.Type("look"));
+		Play.Type("click 30 [coin]");
 		Entity anvil = PlayerEntities.GetEntityByName("anvil");
 		Assert.Equal(PlayerCharacter.instance.character.transform.position, anvil.transform.position);
 		Assert.True(anvil.state.frozen && ControlMoveTarget.enable);
@@ -87,8 +89,9 @@ public class ShopTests
 	[Fact]
 	public void BottomPanelSlotsFollowTheItemsAndOpenThePaymentsShop()
 	{
-		Assert.Contains("button \"7 [coin]\"", Play.Type("exec AddItem coin 7", "look"));
-		Assert.Contains("button \"9 [coin]\"", Play.Type("exec AddItem coin 2", "look"));
+		string screen = Play.Type("exec AddItem coin 9", "exec AddItem clock 2", "look");
+		Assert.Contains("button \"9 [coin]\"", screen);
+		Assert.Contains("button \"2 [clock]\"", screen);
 		Play.Type("click 9 [coin]", "wait 1");
 		Assert.True(GuiShop.instance.display);
 		Assert.Equal("PAYMENTS", GuiShop.instance.currentCategory);
@@ -110,6 +113,8 @@ public class ShopTests
 	public void HelperArrowPointsAtTheShopUntilItOpens()
 	{
 		Assert.Contains("texture \"[arrow]\"", Play.Type("look"));
+		Rect shop = System.Array.Find(GuiBottomPanel.instance.buttons, b => b.name == "shop").rect;
+		Assert.InRange(115 + 32, shop.x, shop.x + shop.width);
 		Play.Type("click shop", "wait 1", "click Close", "wait 1");
 		Assert.DoesNotContain("texture \"[arrow]\"", Play.Type("look"));
 	}

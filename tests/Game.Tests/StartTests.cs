@@ -46,7 +46,7 @@ public class StartTests
 	[Fact]
 	public void SaveButtonSavesAndResetStartsOver()
 	{
-		NewGame();
+		Play.NewGameAtHome();
 		Play.Type("wait 5", "click Top Panel", "wait 1", "click save");
 		Assert.Contains("PROFILE_player", System.IO.File.ReadAllText(Play.prefs));
 		string screen = Play.Type("exec Reset", "wait 1", "look");
@@ -55,9 +55,11 @@ public class StartTests
 	}
 
 	[Fact]
-	public void AutosaveSavesEveryMinuteButNotOverAWindow()
+	public void AutosaveSavesEveryMinuteButNotOverAWindowNorOnTheShore()
 	{
 		NewGame();
+		Assert.DoesNotContain("Profile - saved", Play.Type("wait 61"));
+		Play.Type("exec ChangeScene main", "wait 3", "click OK");
 		Assert.Contains("Profile - saved", Play.Type("wait 61"));
 		Play.Type("exec AddItem experience 12", "wait 3");
 		Assert.DoesNotContain("Profile - saved", Play.Type("wait 61"));
@@ -99,6 +101,8 @@ public class StartTests
 		Assert.True(halfway.x > 0.5f && halfway.x < 5.5f);
 		Assert.True(Vector3.Distance(end, new Vector3(6, 0, -4)) < 0.5f);
 		Assert.True(Vector3.Distance(Camera.main.transform.position - camera, end) < 0.5f);
+		Play.Type("tap 0 0", "wait 0.5", "tap 3 -3", "wait 4");
+		Assert.True(Vector3.Distance(PlayerCharacter.instance.character.transform.position, new Vector3(3, 0, -3)) < 0.5f);
 		Play.Type("scroll 1", "wait 1");
 		Assert.Equal(5, IsoCameraZoom.instance.zoom);
 		camera = Camera.main.transform.position;

@@ -19,6 +19,8 @@ public class DragonFly : MonoBehaviour
 		StartCoroutine(PlayerCharacter.Sit("DragonSit", "fly"));
 		
 		float timer = 2.5f;
+		Vector3 position = transform.position;
+		Quaternion rotation = transform.rotation;
 
 		while (timer > 0) {
 			transform.Rotate(-Time.deltaTime * timer, -Time.deltaTime * 40, Time.deltaTime * 8);
@@ -27,6 +29,9 @@ public class DragonFly : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 		}
 
+		// The scene left keeps the dragon where it stood
+		transform.position = position;
+		transform.rotation = rotation;
 		Console.Exec("ChangeScene " + sceneName);
 	}
 }

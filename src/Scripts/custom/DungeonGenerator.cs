@@ -15,7 +15,7 @@ public static class DungeonGenerator
 				wall.transform.parent = Scenes.loadedScene.transform;
 				wall.transform.position = new Vector3(x, 0, z);
 				wall.AddComponent<BoxCollider>().size = new Vector3(3, 2, 3);
-				wall.AddComponent<Renderer>();
+				wall.AddComponent<MeshRenderer>();
 			}
 		}
 	}

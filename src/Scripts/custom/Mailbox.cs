@@ -29,10 +29,10 @@ public class Mailbox : MonoBehaviour
 		if (instance != null) entityState.ChangeState("empty");
 	}
 
-	// There is mail: silent keeps the new-mail mark off
+	// There is mail: the new-mail mark comes with mail not read yet, unless silent
 	public static void CheckMails(bool silent)
 	{
-		if (!silent) isNew = true;
+		if (!silent && PlayerQuests.playerQuests.Exists(mail => mail.questType.isMail && !mail.completed && mail.isNew)) isNew = true;
 		if (instance != null && entityState.currentState.name == "empty") entityState.ChangeState("mail");
 	}
 }

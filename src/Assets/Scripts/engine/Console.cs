@@ -16,12 +16,6 @@ public static class Console
 	{
 		string[] parts = commandLine.Trim().Split(new char[] { ' ' }, 2);
 		string[] args = (parts.Length > 1 ? parts[1] : string.Empty).Split(new char[] { ',', ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
-		if (args.Length == 0) args = new string[] { string.Empty };
-
-		if (GameConsole.instance == null) {
-			Log("Console - no GameConsole for " + parts[0]);
-			return;
-		}
 		GameConsole.instance.SendMessage("Console" + parts[0], args);
 	}
 }

@@ -80,7 +80,7 @@ public class GuiBottomPanel : MonoBehaviour
 	void OnItemsUpdated() {
 		for(int i = 0; i < 4; i++) {
 			GuiBottomButton button = buttons[i + 2];
-			if(PlayerItems.instance.playerItems.Count > i) {
+			if(PlayerItems.GetItem(button.slotItemName, false) != null) {
 				button.item = PlayerItems.GetItem(button.slotItemName);
 				button.content = new GUIContent(button.item.count.ToString(), button.item.type.icon);
 			} else {

@@ -80,6 +80,7 @@ public class CharacterControl : MonoBehaviour {
         }
         if ( ! p.error ) {
             path = p;
+            currentWaypoint = 0;
             targetPoint = path.vectorPath[0];
             if (Vector3.Distance( transform.position, path.vectorPath[path.vectorPath.Count - 1]) > runDistance) {
                 run = true;

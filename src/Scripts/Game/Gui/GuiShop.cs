@@ -205,6 +205,7 @@ public class GuiShop : GuiWindow
 	public void OnCancelButton()
 	{
 		Entities.DestroyEntity(Control.currentTarget,true);
+		UpdateEntitiesCount();
 		
 		Control.enableTargetChange = true;
 		Control.instance.ChangeCurrentTarget(null);
