@@ -116,8 +116,9 @@ public static class PlayerQuests
 	// The quests are updated when the items make a quest completable, or no longer
 	static void OnItemsUpdated()
 	{
-		if (Completable() == completable) return;
-		completable = Completable();
+		int count = Completable();
+		if (count == completable) return;
+		completable = count;
 		if (QuestsUpdateEvent != null) QuestsUpdateEvent();
 	}
 
