@@ -92,13 +92,13 @@ public class GuiDialog : GuiWindow {
 				display = false;
 				Sound.PlaySound("success");
 				lastAnswer = true;
-				callbackBool(true);
+				if(callbackBool != null) callbackBool(true);
 			}
 			if(GUILayout.Button(Gui.instance.cancelButtonTexture, GUILayout.Width(180))) {
 				display = false;
 				Sound.PlaySound("click");
 				lastAnswer = false;
-				callbackBool(false);
+				if(callbackBool != null) callbackBool(false);
 			}
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
@@ -112,7 +112,7 @@ public class GuiDialog : GuiWindow {
 					display = false;
 					Sound.PlaySound("success");
 					lastSelection = s;
-					callbackSelection(s);
+					if(callbackSelection != null) callbackSelection(s);
 				}
 			}
 			GUILayout.FlexibleSpace();

@@ -137,7 +137,7 @@ public class GuiItemSlotElement : MonoBehaviour {
 			return;
 		}
 		bool oldEnabled = GUI.enabled;
-		if(!Scenes.loadedSceneType.playerLocation) {
+		if(Scenes.loadedSceneType == null || !Scenes.loadedSceneType.playerLocation) {
 			GUI.enabled = false;
 		}
 		if(!itemType.CanBeUsed()) {

@@ -81,7 +81,7 @@ public class PlayerCharacter : MonoBehaviour
 
 		instance.currentAction = "sit";
 
-		while (spawnPoint != null) { 		
+		while (spawnPoint != null && instance.currentAction == "sit") { 		
 			instance.characterControl.Teleport(spawnPoint);
 			yield return new WaitForFixedUpdate();
 		}

@@ -49,6 +49,7 @@ public class Scenes : MonoBehaviour
 		}
 
 		Application.LoadLevelAdditive(name);
+		yield return null; // the level is there from the next frame on
 		loadedScene = GameObject.Find(name);
 		loadedSceneName = name;
 		loadedSceneType = GetSceneType(name);

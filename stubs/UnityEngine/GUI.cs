@@ -32,7 +32,11 @@ namespace UnityEngine
 
 	public class GUILayoutOption { internal string kind; internal float value; }
 
-	public static class GUIUtility { public static int hotControl { get; internal set; } }
+	public static class GUIUtility
+	{
+		public static int hotControl { get; internal set; }
+		public static Vector2 ScreenToGUIPoint(Vector2 p) { return new Vector2(p.x / GUI.scale.x - GUI.offset.x, p.y / GUI.scale.y - GUI.offset.y); }
+	}
 
 	internal class GUIControl
 	{

@@ -283,6 +283,7 @@ namespace UnityEngine
 			Resume(co => co.wait is WaitForEndOfFrame);
 			Input.EndFrame();
 			DestroyDue();
+			Application.LoadLevels();
 		}
 
 		// After the update loop and before rendering, as in Unity
@@ -312,7 +313,7 @@ namespace UnityEngine
 		{
 			if (obj == null) return;
 			GameObject go = obj as GameObject;
-			if (go == null) { Component c = (Component)obj; c.destroyed = true; c.go.components.Remove(c); return; }
+			if (go == null) { obj.destroyed = true; Component c = obj as Component; if (c != null) c.go.components.Remove(c); return; }
 			foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
 			foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour) Call(c, "OnDestroy");
 			foreach (Component c in go.components) c.destroyed = true;

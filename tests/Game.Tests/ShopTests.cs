@@ -13,6 +13,7 @@ public class ShopTests
 	public void ShopShowsLimitsSwitchesCategoriesAndBuys()
 	{
 		string screen = Play.Type("exec AddItem coin 10", "click shop", "wait 1", "look");
+		Assert.Equal(800, GuiShop.instance.wndRect.width);
 		Assert.Contains("label \"Max 1\"", screen);
 		Assert.Contains("label \"Level 2\"", screen);
 		Assert.Contains("label \"Quest needed\"", screen);

@@ -47,6 +47,7 @@ public class StartTests
 	public void SaveButtonSavesAndResetStartsOver()
 	{
 		Play.NewGameAtHome();
+		Play.Type("exec AddItem hammer 1", "wait 3", "click Complete", "wait 2");
 		Play.Type("wait 5", "click Top Panel", "wait 1", "click save");
 		Assert.Contains("PROFILE_player", System.IO.File.ReadAllText(Play.prefs));
 		string screen = Play.Type("exec Reset", "wait 1", "look");

@@ -66,7 +66,7 @@ public class GameItemDrop : MonoBehaviour {
         Vector3 endPosition;
         try
         {
-            endPosition = Camera.current.transform.position + new Vector3(-0.5f, -1, 0);
+            endPosition = GameCamera.current.transform.position + new Vector3(-0.5f, -1, 0);
         }
         catch
         {

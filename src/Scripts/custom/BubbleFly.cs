@@ -15,7 +15,7 @@ public class BubbleFly : MonoBehaviour
 	private void Awake()
 	{
 		maxScale = Random.Range(0.4f, 0.6f);
-		flyDirection = new Vector3(Random.Range(-2, 2), 3, Random.Range(-2, 2));
+		flyDirection = new Vector3(Random.Range(-2f, 2f), 3, Random.Range(-2f, 2f));
 		renderer.material.SetColor("_TintColor", randomColors[Random.Range(0, randomColors.Length)]);
 	}
 	

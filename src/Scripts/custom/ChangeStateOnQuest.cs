@@ -11,7 +11,7 @@ public class ChangeStateOnQuest : MonoBehaviour
 		if (quest != null && quest.completed) {
 	        EntityState stateEntity = GetComponent<EntityState>();
 	        if (stateEntity != null) { 
-				if (stateEntity.name != stateName) stateEntity.ChangeState(stateName);
+				if (stateEntity.currentState.name != stateName) stateEntity.ChangeState(stateName);
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public class GuiBook: GuiWindow {
 
         if (oldCount < storiesList.Count)
             ChangeCurrentStory(storiesList.Count - 1);
-        else
+        else if (currentStoryId < storiesList.Count)
             ChangeCurrentStory(currentStoryId);
     }
 

@@ -42,7 +42,7 @@ public class IsoCameraFollow : MonoBehaviour {
 
         if (!sitting && CameraDrag.isDrag) { pause = true; }
 
-        helper.position = target.position + new Vector3( -distance, target.position.y + height, -distance );
+        helper.position = target.position + new Vector3( -distance, height, -distance );
         if (sitting) {
             transform.position = helper.position;
         } else {

@@ -55,7 +55,7 @@ public class IsoCameraZoom : MonoBehaviour {
     public static float GetScaleFactor(Vector2 position1, Vector2 position2, Vector2 oldPosition1, Vector2 oldPosition2) {
         float currentDistance = Vector2.Distance ( position1, position2 );
         float previousDistance = Vector2.Distance ( oldPosition1, oldPosition2 );
-        if (previousDistance == 0.0f || currentDistance == 0.0f) {
+        if (previousDistance == 0.0f || currentDistance == 0.0f || currentDistance == previousDistance) {
             return (0);
         }
         float scale = currentDistance / previousDistance;

@@ -27,8 +27,9 @@ public class GuiShop : GuiWindow
 		instance = this;
 	}
 
-	void Start()
+	protected override void Start()
 	{
+		base.Start();
 		PlayerEntities.OnEntityAddEvent += UpdateEntitiesCount;
 		Payments.PaymentCompleteEvent += OnPaymentComplete;
 		PlayerItems.CoinsBuyEvent += OnPaymentComplete;

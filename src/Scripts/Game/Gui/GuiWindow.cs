@@ -33,7 +33,7 @@ public class GuiWindow : MonoBehaviour
 	// Triggers OnDisplay() on the first shown frame
 	bool displayEvent = true;
 	
-	void Start()
+	protected virtual void Start()
 	{
 		defaultWndRect = wndRect;
 		wndId = nextWndId;
@@ -231,8 +231,9 @@ public class GuiWindow : MonoBehaviour
 		if(GUI.Button(new Rect(0,0,GuiScale.width,GuiScale.height),string.Empty,Gui.modalBackgroundStyle))
 		{
 			// Check if mouse point our in window rect
-			if(Input.mousePosition.x > wndRect.x && Input.mousePosition.x < wndRect.x+wndRect.width)
-			if(Input.mousePosition.y > wndRect.y && Input.mousePosition.y < wndRect.y+wndRect.height)
+			Vector2 mouse = GUIUtility.ScreenToGUIPoint(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+			if(mouse.x > wndRect.x && mouse.x < wndRect.x+wndRect.width)
+			if(mouse.y > wndRect.y && mouse.y < wndRect.y+wndRect.height)
 				return;
 		
 			if(close) display = false;

@@ -84,6 +84,7 @@ public class FB : MonoBehaviour
 			if( error != null || obj == null ) { Logout(); return; }
 
             var responseData = obj as Dictionary<string, object>;
+			if( !responseData.ContainsKey( "email" ) ) { Logout(); return; }
 			userId = responseData["email"].ToString();
 			PlayerPrefs.SetString( userIdPrefsName, userId );
 			logined = true;

@@ -30,5 +30,6 @@ public static class FBPublish
 		Facebook.instance.postImage(screenshot.EncodeToPNG(), Language.GetValue("FACEBOOK_SCREENSHOT_MESSAGE"), (string error, object result) => {
 			Console.Log(error == null ? "Facebook - screenshot posted" : "Facebook - screenshot error: " + error);
 		});
+		Object.Destroy(screenshot);
 	}
 }

@@ -20,8 +20,11 @@ public class Flurry : MonoBehaviour
 	public static void DisplayAd()
 	{
 		Console.Log("Flurry - fetch ad");
+		FlurryAndroidManager.adAvailableForSpaceEvent -= adAvailableForSpaceEvent;
 		FlurryAndroidManager.adAvailableForSpaceEvent += adAvailableForSpaceEvent;
+		FlurryAndroidManager.adNotAvailableForSpaceEvent -= adNotAvailableForSpaceEvent;
 		FlurryAndroidManager.adNotAvailableForSpaceEvent += adNotAvailableForSpaceEvent;
+		FlurryAndroidManager.onRenderFailedEvent -= onRenderFailedEvent;
 		FlurryAndroidManager.onRenderFailedEvent += onRenderFailedEvent;
 		FlurryAndroid.fetchAdsForSpace( "default", FlurryAdPlacement.EndCard );
 		
