@@ -16,7 +16,7 @@ public class Entities : MonoBehaviour
 	public EntityType[] types;
 
 	// Raised when entities are placed, moved or removed: the path grid follows them
-	public static CallbackVoid OnEtitiesUpdateEvent;
+	public static CallbackVoid OnEntitiesUpdateEvent;
 	public static ArrayList loadedEntities = new ArrayList();
 
 	public static Entities instance;
@@ -65,6 +65,6 @@ public class Entities : MonoBehaviour
 		loadedEntities.Remove(go);
 		PlayerEntities.Remove(go.GetComponent<Entity>());
 		Destroy(go);
-		if (updateGrid && OnEtitiesUpdateEvent != null) OnEtitiesUpdateEvent();
+		if (updateGrid && OnEntitiesUpdateEvent != null) OnEntitiesUpdateEvent();
 	}
 }

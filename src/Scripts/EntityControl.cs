@@ -20,6 +20,6 @@ public class EntityControl : MonoBehaviour
 		int next = 0;
 		for (int i = 0; i < rotations.Length; i++) if (Mathf.Round(rotations[i]) == Mathf.Round(y)) next = (i + 1) % rotations.Length;
 		transform.eulerAngles = new Vector3(0, rotations[next], 0);
-		if (Entities.OnEtitiesUpdateEvent != null) Entities.OnEtitiesUpdateEvent();
+		if (Entities.OnEntitiesUpdateEvent != null) Entities.OnEntitiesUpdateEvent();
 	}
 }

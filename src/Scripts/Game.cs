@@ -99,7 +99,7 @@ public class Game : MonoBehaviour
         if (!firstLoad) yield return new WaitForSeconds(0.4f);
 
         // Clear event
-        Entities.OnEtitiesUpdateEvent -= UpdatePathGrid;
+        Entities.OnEntitiesUpdateEvent -= UpdatePathGrid;
 
         // Load main scene & wait
         yield return instance.StartCoroutine(Scenes.LoadScene(sceneName));
@@ -114,7 +114,7 @@ public class Game : MonoBehaviour
 		UpdatePathGrid();
 		
 		// Add event
-		Entities.OnEtitiesUpdateEvent += UpdatePathGrid;
+		Entities.OnEntitiesUpdateEvent += UpdatePathGrid;
 		
         // Character init
         PlayerCharacter.SetToSpawnPoint(spawnPoint);

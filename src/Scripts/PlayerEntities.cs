@@ -92,7 +92,7 @@ public static class PlayerEntities
 		entities.Add(go.GetComponent<Entity>());
 		sender.SendMessage("OnAddEntity", go, SendMessageOptions.DontRequireReceiver);
 		if (OnEntityAddEvent != null) OnEntityAddEvent();
-		if (Entities.OnEtitiesUpdateEvent != null) Entities.OnEtitiesUpdateEvent();
+		if (Entities.OnEntitiesUpdateEvent != null) Entities.OnEntitiesUpdateEvent();
 		return go;
 	}
 

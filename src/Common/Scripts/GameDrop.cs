@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections;
 
 public class GameDrop : MonoBehaviour {
-	public static int dropedItems = 0;
+	public static int droppedItems = 0;
 	public bool dropNow = false;
 	public static GameDrop instance;
-	int maxIdentityDrop = 5;
+	int maxSeparateDrop = 5;
 
 
 	void Awake() {
@@ -31,7 +31,7 @@ public class GameDrop : MonoBehaviour {
 		foreach(EntityDropItem drop in state.dropItems) {
 			if( Random.Range(0, 100) < drop.chance ) {
 				int dropCount = Random.Range(drop.minCount, drop.maxCount);
-				if( dropCount <= maxIdentityDrop) {
+				if( dropCount <= maxSeparateDrop) {
 					for(int i = 0; i < dropCount; i++) {
 						DropItem(entity, Items.GetItemType(drop.itemType), 1);
 					}

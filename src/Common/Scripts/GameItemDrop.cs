@@ -7,7 +7,7 @@ public class GameItemDrop : MonoBehaviour {
     int dropCount = 1;
 	float dropSpeed = 10;
 	float takeSpeed = 8;
-    bool taked = true;
+    bool taken = true;
     float autoTakeTimer = 0.5f;
 	
     void Awake() {
@@ -17,17 +17,17 @@ public class GameItemDrop : MonoBehaviour {
 	
     void Start()
     {
-        GameDrop.dropedItems++;
+        GameDrop.droppedItems++;
     }
 	
 	void Update () {
-        if (!taked && dropped)
+        if (!taken && dropped)
         {
             autoTakeTimer -= Time.deltaTime;
             if (autoTakeTimer < 0)
             {
                 StartCoroutine(Take());
-                taked = true;
+                taken = true;
             }
         }
 	}
@@ -38,7 +38,7 @@ public class GameItemDrop : MonoBehaviour {
 	}
     
 	IEnumerator StartDrop(Entity entity) {
-        taked = false;
+        taken = false;
 		dropped = false;
         transform.position = entity.transform.position;
         transform.Translate(Random.Range(-entity.control.selectorScale / 2f, entity.control.selectorScale / 2f), -Random.Range(entity.control.selectorShift / 1.5f, entity.control.selectorShift / 2f + 0.5f), 0, Space.Self);
@@ -80,7 +80,7 @@ public class GameItemDrop : MonoBehaviour {
 		}
 		renderer.enabled = false;
 		
-		GameDrop.dropedItems--;
+		GameDrop.droppedItems--;
 		PlayerItems.AddItem(gameObject.name, dropCount);
 		Destroy(gameObject);
 	}

@@ -66,7 +66,7 @@ public class GuiRequiredItems : GuiWindow
 		if(entityState == null)
 			return;
 
-		if(GameDrop.dropedItems > 0 || GuiQuests.instance.display)
+		if(GameDrop.droppedItems > 0 || GuiQuests.instance.display)
 			display = false;
 
 		Wnd(OnWnd, true, true);

@@ -10,7 +10,7 @@ public class Gui : MonoBehaviour
 	public static GUIStyle modalBackgroundStyle = null;
 	public static GUIStyle closeButtonStyle = null;
     public static GUIStyle boxStyle = null;
-	public static GUIStyle tranparentStyle = null;
+	public static GUIStyle transparentStyle = null;
 	
 	public static bool isActive = false;
 
@@ -29,7 +29,7 @@ public class Gui : MonoBehaviour
 		wndTitleStyle = skin.GetStyle("Window Title");
 		modalBackgroundStyle = skin.GetStyle("Modal Background");
 		closeButtonStyle = skin.GetStyle("Close Button");
-		tranparentStyle = skin.GetStyle("Transparent");
+		transparentStyle = skin.GetStyle("Transparent");
     }
 
     public static void Display(bool newDisplay = true)

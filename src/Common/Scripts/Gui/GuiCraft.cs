@@ -61,11 +61,11 @@ public class GuiCraft : GuiWindow {
 				bool notEnough = false;
 				string count = string.Empty;
 				if( price.GetPlayerItem().type.maxUsage != 0) { //tools
-					int ostatok = price.GetPlayerItem().type.maxUsage - price.GetPlayerItem().usage;
+					int usageLeft = price.GetPlayerItem().type.maxUsage - price.GetPlayerItem().usage;
 					if( price.GetPlayerItem().count == 0 ) {
 						count = "<color=#B00000>0</color> / 1";
 						enoughItems = false;
-					} else if( ostatok < price.count && price.GetPlayerItem().count < 2 ) {
+					} else if( usageLeft < price.count && price.GetPlayerItem().count < 2 ) {
 						count = "<color=#B00000>" + price.count + "%</color>";
 						enoughItems = false;
 					}

@@ -45,14 +45,14 @@ public class ControlMoveTarget : MonoBehaviour {
     }
 
     private static void OnConfirmButton() {
-        Entities.OnEtitiesUpdateEvent.Invoke();
+        Entities.OnEntitiesUpdateEvent.Invoke();
         Sound.PlaySound( "put" );
         Disable();
     }
 
     private static void OnCancelButton() {
         target.transform.position = oldPosition;
-        Entities.OnEtitiesUpdateEvent.Invoke();
+        Entities.OnEntitiesUpdateEvent.Invoke();
         Disable();
         Sound.PlaySound( "reject" );
     }
@@ -100,7 +100,7 @@ public class ControlMoveTarget : MonoBehaviour {
 
     }
 
-    public static bool IsClickAble(Vector3 v3) {
+    public static bool IsClickable(Vector3 v3) {
         Ray ray = GameCamera.current.ScreenPointToRay( v3 );
         RaycastHit hit;
         if ( Physics.Raycast (ray, out hit, 100, Control.instance.clickableMask ) ) {

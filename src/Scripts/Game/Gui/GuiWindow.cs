@@ -158,7 +158,7 @@ public class GuiWindow : MonoBehaviour
 	{
 		if(Gui.isActive) return false;
 		if(PlayerCharacter.instance.currentAction != string.Empty) return false;
-		if(GameDrop.dropedItems > 0) return false;
+		if(GameDrop.droppedItems > 0) return false;
 		return true;
 	}
 	
