@@ -30,7 +30,7 @@ public class GuiInventory : GuiWindow {
 		GUILayout.BeginHorizontal();
 		int width = 0;
 		for(int i = 0; i < PlayerItems.instance.playerItems.Count; i++) {
-			PlayerItem playerItem = (PlayerItem)PlayerItems.instance.playerItems[i];
+			PlayerItem playerItem = PlayerItems.instance.playerItems[i];
 			if(playerItem.type.notRemovable) {
 				continue;
 			}

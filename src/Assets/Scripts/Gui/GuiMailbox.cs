@@ -67,11 +67,9 @@ public class GuiMailbox : GuiWindow
 			GUILayout.BeginHorizontal(Gui.boxStyle, GUILayout.ExpandHeight(false));
 			GUILayout.FlexibleSpace();
 			bool enough = true;
-			int w = 0;
 			foreach(ItemPrice itemPrice in quest.playerQuest.questType.requiredItems)
 			{
-				string title = string.Empty;
-				title = itemPrice.GetPlayerItem().count.ToString();
+				string title = itemPrice.GetPlayerItem().count.ToString();
 				if(itemPrice.count > itemPrice.GetPlayerItem().count)
 				{
 					title = "<color=#B00000>"+title+"</color>";
@@ -81,7 +79,6 @@ public class GuiMailbox : GuiWindow
 				title += " / "+itemPrice.count;
 				
 				GuiItemSlotElement.PlayerItem(this, itemPrice.GetItemType(), title, true, itemPrice.GetPlayerItem(), false);
-				w++;
 			}
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
@@ -95,13 +92,12 @@ public class GuiMailbox : GuiWindow
 			
 			foreach(ItemPrice itemPrice in quest.playerQuest.questType.rewardItems)
 			{
-				GUIStyle itemPriceStyle = GuiQuests.instance.rewardStyle;
 				string title = itemPrice.count.ToString();
 				if(itemPrice.GetItemType().requiredCraftQuest == quest.playerQuest.questType.name)
 				{
 					title += " ("+Language.GetValue("RECIPE")+")";
 				}
-				GUILayout.Label(new GUIContent(title, itemPrice.GetItemType().icon), itemPriceStyle);
+				GUILayout.Label(new GUIContent(title, itemPrice.GetItemType().icon), GuiQuests.instance.rewardStyle);
 			}
 
 			GUILayout.FlexibleSpace();

@@ -124,8 +124,7 @@ public class GuiQuestsList : MonoBehaviour
                 continue;
             }
 
-			GUIStyle style = questButtonStyle;
-			if(GUILayout.Button(quest.icon, style))
+			if(GUILayout.Button(quest.icon, questButtonStyle))
 			{
 
 				if(GuiQuests.instance.display && GuiQuests.currentQuest != quest)

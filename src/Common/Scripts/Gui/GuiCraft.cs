@@ -22,7 +22,7 @@ public class GuiCraft : GuiWindow {
             display = false;
         }
 
-        Wnd(new GUI.WindowFunction(OnWnd), true, true);
+        Wnd(OnWnd, true, true);
 	}
 
 	public static void Display(Entity newEntity) {

@@ -80,15 +80,13 @@ public class CameraDrag : MonoBehaviour {
     }
 
     bool RayCast(Vector3 point, out Vector3 res) {
-        Vector3 result = new Vector3();
+        res = new Vector3();
         Ray ray = camera.ScreenPointToRay (point);
         RaycastHit hit;
-        if (Physics.Raycast (ray, out hit, camera.farClipPlane, (int)Control.instance.groundMask)) {
-            result = hit.point;
-            res = result;
+        if (Physics.Raycast (ray, out hit, camera.farClipPlane, Control.instance.groundMask)) {
+            res = hit.point;
             return true;
         } 
-        res = result;
         return false;
     }
 

@@ -68,7 +68,7 @@ public class CharacterControl : MonoBehaviour {
         float distance = Vector3.Distance ( transform.position, newPoint );
         if ( distance > minMoveDistance && distance < maxMoveDistance ) {
             move = true;
-            seeker.StartPath (transform.position, newPoint, new OnPathDelegate (OnPathComplete));
+            seeker.StartPath (transform.position, newPoint, OnPathComplete);
         } else {
             StopMovement ();
         }

@@ -75,8 +75,8 @@ public class Control : MonoBehaviour {
         RaycastHit hit;
         if ( Physics.Raycast (ray, out hit, 200, clickableMask ))  {
             GameObject newTarget = hit.collider.gameObject;
-            if ((newTarget.GetComponent<Entity>() as Entity) != null) {
-                if ((newTarget.GetComponent<EntityState>() as EntityState) != null && newTarget.GetComponent<EntityState>().currentState.name == "disable") {
+            if (newTarget.GetComponent<Entity>() != null) {
+                if (newTarget.GetComponent<EntityState>() != null && newTarget.GetComponent<EntityState>().currentState.name == "disable") {
                     ChangeCurrentTarget(null);
                     return false;
                 }

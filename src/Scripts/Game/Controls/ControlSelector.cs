@@ -90,12 +90,9 @@ public class ControlSelector : MonoBehaviour {
         currentEntityRadius = mark / 4;
         SetPosition( currentTarget.transform.position );
         currentEntityDefaultPosition = currentEntity.transform.position;
-        float shiftX = 0;
-        instance.labelName.transform.localPosition = new Vector3 ( 0, currentEntity.control.height + 0.5f + shiftX, 0 );
-        if (shiftX == 0) {
-            instance.labelHint.transform.localPosition = new Vector3 ( 0, currentEntity.control.height + 0.3f + shiftX, 0 );
-            instance.labelTime.transform.localPosition = new Vector3 ( 0, currentEntity.control.height + 0.3f + shiftX, 0 );
-        }
+        instance.labelName.transform.localPosition = new Vector3 ( 0, currentEntity.control.height + 0.5f, 0 );
+        instance.labelHint.transform.localPosition = new Vector3 ( 0, currentEntity.control.height + 0.3f, 0 );
+        instance.labelTime.transform.localPosition = new Vector3 ( 0, currentEntity.control.height + 0.3f, 0 );
         ShowLabels();
         instance.mark.renderer.enabled = true;
         instance.lastTargetPosition = currentEntity.transform.position;

@@ -37,7 +37,7 @@ public class GuiRewards : GuiWindow
 
 	void OnGUI()
 	{
-		Wnd(new GUI.WindowFunction(OnWnd), false, true);
+		Wnd(OnWnd, false, true);
 	}
 	
 	void OnWnd(int windowID)

@@ -60,7 +60,7 @@ public class GuiShop : GuiWindow
 	
 	void OnGUI()
 	{
-		Wnd(new GUI.WindowFunction(OnWnd), false);
+		Wnd(OnWnd, false);
 	}
 	
 	void OnWnd(int windowID)
